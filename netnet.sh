@@ -32,7 +32,7 @@ start_database() {
         || su postgres -c "psql -qc \"CREATE ROLE netnet LOGIN PASSWORD 'netnet'\""
     su postgres -c "psql -tAc \"SELECT 1 FROM pg_database WHERE datname = 'webadmin'\"" | grep -q 1 \
         || su postgres -c "createdb -O netnet webadmin"
-    PGPASSWORD=netnet psql -h 127.0.0.1 -U netnet -d webadmin -q -v ON_ERROR_STOP=1 -f "$WEB/App_Data/WebAdmin.sql" >/dev/null
+    PGPASSWORD=netnet PGOPTIONS="-c client_min_messages=warning" psql -h 127.0.0.1 -U netnet -d webadmin -q -v ON_ERROR_STOP=1 -f "$WEB/App_Data/WebAdmin.sql" >/dev/null
 }
 
 start_site() {

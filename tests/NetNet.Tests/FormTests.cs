@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
 
 namespace NetNet.Tests
@@ -21,7 +20,7 @@ namespace NetNet.Tests
         [Fact]
         public void HindiIsShownAndKeptByTheLanguageCookie()
         {
-            string hindiArea = File.ReadAllLines(Path.Combine(Browser.WebRoot, "Hindi", "Files", "ca1.htm"))[1].Trim();
+            const string hindiArea = "ऑनलाइन ट्रेडिंग";
             Browser browser = new Browser();
             browser.Get();
             string html = browser.Post(new Dictionary<string, string> { ["ddlLanguage"] = "hi-IN" }, eventTarget: "ddlLanguage");

@@ -22,15 +22,16 @@ namespace NetNet.Tests
             Assert.Matches("<option[^>]*value=\"en-GB\">English</option>\\s*<option[^>]*value=\"hi-IN\">Hindi</option>", html);
             Assert.EndsWith("ChangePassword.aspx?Message=", Browser.Attribute(browser.Input("ChangePassword"), "href"));
             Assert.EndsWith("ForgotPassword.aspx", Browser.Attribute(browser.Input("ForgotPassword"), "href"));
-            Assert.Contains("openWindow('../EndUser/frmNewUserRegistration.aspx?mode=NUR')", browser.Input("NewRegistration"));
+            Assert.Equal("javascript:openWindow('../EndUser/frmNewUserRegistration.aspx?mode=NUR')", Browser.Attribute(browser.Input("NewRegistration"), "onClick"));
             Assert.Contains("Your session has expired. Please log on again.", html);
             Assert.Equal("USER9", Browser.Attribute(browser.Input("txtClientID"), "value"));
             Assert.Equal("NN09", Browser.Attribute(browser.Input("txtGroupID"), "value"));
             Assert.Contains("VKType('A')", html);
-            foreach (object[] exchange in Browser.Query("SELECT * FROM stp_GetBrokerInfo()"))
+            List<object[]> exchanges = Browser.Query("SELECT * FROM stp_GetBrokerInfo()");
+            foreach (int nseBseMcx in new[] { 0, 1, 3 })
             {
-                Assert.Contains(exchange[2] + "", html);
-                Assert.Contains(exchange[3] + "", html);
+                Assert.Contains("Member Id " + exchanges[nseBseMcx][2] + ",", html);
+                Assert.Contains("Regn. No. " + exchanges[nseBseMcx][3] + ")", html);
             }
             Assert.DoesNotContain("%%=", html);
         }

@@ -41,7 +41,7 @@ namespace NetNet.Tests
             Assert.Contains("Your account is locked", browser.LogOn("LOCK1"));
 
             browser.LogOn("EXPIRED1");
-            Assert.StartsWith("../ChangePassword.aspx?", browser.Location);
+            Assert.StartsWith("/ChangePassword.aspx?", browser.Location);
             Assert.DoesNotContain("EXPIRED1", browser.Location);
             Assert.DoesNotContain("ForceChange", browser.Location);
         }

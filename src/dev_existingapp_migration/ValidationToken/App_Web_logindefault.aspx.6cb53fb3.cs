@@ -1005,7 +1005,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                             System.Collections.Specialized.NameValueCollection objUserParams = new System.Collections.Specialized.NameValueCollection();
                             objUserParams.Add("UserId", HttpUtility.UrlEncode(strUserId.Trim(), System.Text.Encoding.Default));
                             objUserParams.Add("GroupId", HttpUtility.UrlEncode(strGroupId.Trim(), System.Text.Encoding.Default));
-                            string strPopupParams = FT.TradingBL.CryptoQueryStringHandler.EncryptQueryStrings(objNameValue, "QUERYSTRING_KEY_PLACEHOLDER");
+                            string strPopupParams = FT.TradingBL.CryptoQueryStringHandler.EncryptQueryStrings(objUserParams, "QUERYSTRING_KEY_PLACEHOLDER");
                             noticeRedirectUrl = (FT.GenericBL.ConfigManager.ADDENDUM_NOTICE_DISPLAY_URL + ("?Data=" + strPopupParams));
                             this.Response.Write(((("<script>window.parent.location.replace(\'../Message.aspx\');OpenWindow(\'../Trading/" 
                                             + (noticeRedirectUrl + "\',\'hMain")) 
@@ -1450,7 +1450,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 strGroupId = TUser.GroupId;
                 blnLoginSuccess = TUser.IsLogonSuccess;
                 bLoginThroughOdin = TUser.LoginThroughOdin;
-                TUser.ClientIPAddr = clientIP;
+                TUser.ClientIPAddress = clientIP;
                 if (blnLoginSuccess) {
                     if ((bLoginThroughOdin == false)) {
                         TUser.LoginMode = 1;

@@ -83,14 +83,11 @@ namespace FT {
         }
 
         /// <summary>
-        /// Checks a one-time password: "0|..." passed, else the server's refusal.
+        /// Checks a one-time password: "0|..." passed, else the server's refusal. bLogon marks the check at logon
+        /// (the trading pages check codes for other actions too); the server answers both alike.
         /// </summary>
         public static string Authenticate(string strUserId, string strGroupId, string strPassword, bool bLogon, bool bSSOEnabled, string strSSOAppId, string strSSOInstanceId) {
-            string strResponse = SecondLevelAuth.AuthServer.Authenticate(strUserId, strGroupId, strPassword, bSSOEnabled, strSSOAppId, strSSOInstanceId);
-            if (bLogon && strResponse.StartsWith("0|")) {
-                SetAuthenticationStatus(true);
-            }
-            return strResponse;
+            return SecondLevelAuth.AuthServer.Authenticate(strUserId, strGroupId, strPassword, bSSOEnabled, strSSOAppId, strSSOInstanceId);
         }
 
         public static string Synchronize(string strUserId, string strGroupId, string strPassword1, string strPassword2) {

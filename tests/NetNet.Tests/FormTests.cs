@@ -10,7 +10,7 @@ namespace NetNet.Tests
         {
             Browser browser = new Browser();
             browser.Get();
-            browser.Post(new Dictionary<string, string> { ["txtGroupID"] = "NN01", ["txtClientID"] = "USER1", ["txtPassword"] = "secret", ["rMode"] = "rStream" }, "btnClear");
+            browser.Post(new Dictionary<string, string> { ["txtGroupID"] = "NN01", ["txtClientID"] = "USER1", ["txtPassword"] = "secret", ["AppMode"] = "rStream" }, "btnClear");
             Assert.Equal("", Browser.Attribute(browser.Input("txtClientID"), "value"));
             Assert.Equal("", Browser.Attribute(browser.Input("txtGroupID"), "value"));
             Assert.Contains("checked", browser.Input("rRefresh"));

@@ -13,7 +13,7 @@ namespace NetNet.Tests
         public void LogsOnWithProxyAndStreamModeAndOpensTheTradingWindow()
         {
             Browser browser = new Browser();
-            string html = browser.LogOn("USER1", new Dictionary<string, string> { ["chkUseProxy"] = "on", ["chkRememberProxy"] = "on", ["txtProxyIP"] = "127.0.0.1", ["txtProxyPort"] = "3128", ["txtProxyUid"] = "proxyuser", ["txtProxyPwd"] = "proxysecret", ["rMode"] = "rStream" });
+            string html = browser.LogOn("USER1", new Dictionary<string, string> { ["chkUseProxy"] = "on", ["chkRememberProxy"] = "on", ["txtProxyIP"] = "127.0.0.1", ["txtProxyPort"] = "3128", ["txtProxyUid"] = "proxyuser", ["txtProxyPwd"] = "proxysecret", ["AppMode"] = "rStream", ["hidStreamMode"] = "true" });
 
             Assert.Contains("window.parent.location.replace('../Message.aspx');" + TradingWindow, html);
             string script = html.Substring(html.IndexOf(TradingWindow), 400);

@@ -1,18 +1,8 @@
 namespace FT.TradingBL {
     /// <summary>The addendum notices a user has still to accept.</summary>
     public class AddedumNotice {
-        private string groupID;
-        private string userId;
-
-        public string GroupID {
-            get { return this.groupID; }
-            set { this.groupID = value; }
-        }
-
-        public string UserId {
-            get { return this.userId; }
-            set { this.userId = value; }
-        }
+        public string GroupID { get; set; }
+        public string UserId { get; set; }
 
         /// <summary>One row, "Notice List" and "Notice ID List": the notices (noticeId, or all for -1) not yet accepted.</summary>
         public FT.GenericBL.GenericResponse GetAccepetdNoticeStatus(int noticeId) {

@@ -17,7 +17,6 @@ namespace FT.TradingBL {
             this.UserId = strUserId;
             this.Password = strPassword;
             this.GroupId = strGroupId;
-            this.ClientIPAddress = strClientIP;
             this.SSOEnabled = bLoginBySSOToken;
             this.SSOTokenId = strSSOToken;
             this.SSOAPPId = SSO_APP_ID;

@@ -16,6 +16,7 @@ install_missing() {
     for package in mono-complete mono-fastcgi-server4 nginx-light postgresql; do
         dpkg -s "$package" >/dev/null 2>&1 || missing="$missing $package"
     done
+    command -v node >/dev/null || missing="$missing nodejs"
     if [ -n "$missing" ]; then
         apt-get update -q
         DEBIAN_FRONTEND=noninteractive apt-get install -y -q $missing

@@ -30,7 +30,12 @@ namespace NetNet.Tests
 
             html = browser.Get();
             Assert.Contains(hindiArea, html);
+            Assert.Contains("पासवर्ड भूल गया", html);
             Assert.Matches("<option selected=\"selected\" value=\"hi-IN\">", html);
+
+            html = browser.Post(new Dictionary<string, string> { ["ddlLanguage"] = "en-GB" }, eventTarget: "ddlLanguage");
+            Assert.Contains("Change Password", html);
+            Assert.DoesNotContain(hindiArea, html);
         }
 
         [Fact]

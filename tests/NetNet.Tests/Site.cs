@@ -29,6 +29,11 @@ namespace NetNet.Tests
         public HttpResponseMessage Response;
         public string Html = "";
 
+        static Browser()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
         public Browser(string userAgent = "Mozilla/5.0 (X11; Linux x86_64) Firefox/128.0")
         {
             client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = false, UseCookies = true });
@@ -101,7 +106,11 @@ namespace NetNet.Tests
         private string Read(HttpResponseMessage response)
         {
             Response = response;
-            Html = response.Content.ReadAsStringAsync().Result;
+            byte[] body = response.Content.ReadAsByteArrayAsync().Result;
+            string charset = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.CharSet;
+            Match declared = Regex.Match(Encoding.ASCII.GetString(body, 0, Math.Min(body.Length, 1024)), "<meta[^>]*charset=\"?([\\w-]+)", RegexOptions.IgnoreCase);
+            // As a browser reads it: by the charset the response or the page declares, windows-1252 when none.
+            Html = Encoding.GetEncoding(charset ?? (declared.Success ? declared.Groups[1].Value : "windows-1252")).GetString(body);
             return Html;
         }
 

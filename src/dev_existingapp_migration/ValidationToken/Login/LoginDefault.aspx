@@ -3,16 +3,20 @@
 <%@ Register TagPrefix="uc" TagName="VKUC" Src="~/UserControls/VKUC.ascx" %>
 <script runat="server">
     /// <summary>
-    /// The terms link goes to the configured terms page.
+    /// The terms link goes to the configured terms page; a first GET in Hindi shows the captions that choosing Hindi shows.
     /// </summary>
     protected override void OnPreRender(System.EventArgs e) {
         this.aTnC.HRef = this.strTnC;
+        if (!this.IsPostBack && this.strSelectedCulture == "hi-IN") {
+            this.ddlLanguage_SelectedIndexChanged(this.ddlLanguage, e);
+        }
         base.OnPreRender(e);
     }
 </script>
 <!DOCTYPE html>
 <html>
 <head runat="server">
+<meta charset="utf-8" />
 <meta id="RegeneratePeriod" runat="server" http-equiv="refresh" />
 <title><ft:FTWebLiteral ID="loginpage" runat="server" /></title>
 <%= strCSS %>

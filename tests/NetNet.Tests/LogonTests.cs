@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 using System.Text;
 using Xunit;
 
@@ -44,6 +45,19 @@ namespace NetNet.Tests
             Assert.StartsWith("/ChangePassword.aspx?", browser.Location);
             Assert.DoesNotContain("EXPIRED1", browser.Location);
             Assert.DoesNotContain("ForceChange", browser.Location);
+            Assert.Equal("Message=10007&ForceChange=1&UserId=EXPIRED1&GroupId=NN01&ClientIP=127.0.0.1", OpenQueryString(browser.Location.Substring("/ChangePassword.aspx?".Length)));
+        }
+
+        // What a page that is handed the query string does: checks the HMAC-SHA256 tag, then decrypts.
+        private static string OpenQueryString(string data)
+        {
+            string base64 = data.Replace('-', '+').Replace('_', '/');
+            byte[] all = Convert.FromBase64String(base64.PadRight(base64.Length + (4 - base64.Length % 4) % 4, '='));
+            byte[] keys = Rfc2898DeriveBytes.Pbkdf2("QUERYSTRING_KEY_PLACEHOLDER", all.AsSpan(0, 16), 10000, HashAlgorithmName.SHA256, 64);
+            Assert.Equal(all[^32..], HMACSHA256.HashData(keys[32..], all.AsSpan(0, all.Length - 32)));
+            using Aes aes = Aes.Create();
+            aes.Key = keys[..32];
+            return Encoding.UTF8.GetString(aes.DecryptCbc(all.AsSpan(32, all.Length - 64), all.AsSpan(16, 16)));
         }
 
         [Fact]

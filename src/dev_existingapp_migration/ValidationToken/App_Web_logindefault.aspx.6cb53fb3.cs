@@ -247,13 +247,15 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                     }
                     if ((FT.SessionManager.GetLoggedinUser.CipherLoginMessage != "")) {
                         string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split(System.Convert.ToChar("|"));
-                        if (((CipherLogonMsg[0] == "0") 
-                                    && (CipherLogonMsg[5] == "3"))) {
+                        if (((CipherLogonMsg.Length > 5) 
+                                    && ((CipherLogonMsg[0] == "0") 
+                                    && (CipherLogonMsg[5] == "3")))) {
                             this.strCipherOtpMsg = CipherLogonMsg[1];
                         }
                         else {
-                            if (((CipherLogonMsg[0] == "3") 
-                                        && (CipherLogonMsg[4] == "3"))) {
+                            if (((CipherLogonMsg.Length > 4) 
+                                        && ((CipherLogonMsg[0] == "3") 
+                                        && (CipherLogonMsg[4] == "3")))) {
                                 this.strCipherOtpMsg = CipherLogonMsg[3];
                             }
                             else {
@@ -576,13 +578,15 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                                     }
                                     if ((FT.SessionManager.GetLoggedinUser.CipherLoginMessage != "")) {
                                         string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split(System.Convert.ToChar("|"));
-                                        if (((CipherLogonMsg[0] == "0") 
-                                                    && (CipherLogonMsg[5] == "3"))) {
+                                        if (((CipherLogonMsg.Length > 5) 
+                                                    && ((CipherLogonMsg[0] == "0") 
+                                                    && (CipherLogonMsg[5] == "3")))) {
                                             this.strCipherOtpMsg = CipherLogonMsg[1];
                                         }
                                         else {
-                                            if (((CipherLogonMsg[0] == "3") 
-                                                        && (CipherLogonMsg[4] == "3"))) {
+                                            if (((CipherLogonMsg.Length > 4) 
+                                                        && ((CipherLogonMsg[0] == "3") 
+                                                        && (CipherLogonMsg[4] == "3")))) {
                                                 this.strCipherOtpMsg = CipherLogonMsg[3];
                                             }
                                             else {
@@ -653,13 +657,13 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                                         }
                                         if ((FT.SessionManager.GetLoggedinUser.CipherLoginMessage != "")) {
                                             string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split(System.Convert.ToChar("|"));
-                                            if (((CipherLogonMsg.Length > 4) 
+                                            if (((CipherLogonMsg.Length > 5) 
                                                         && ((CipherLogonMsg[0] == "0") 
                                                         && (CipherLogonMsg[5] == "3")))) {
                                                 this.strCipherOtpMsg = CipherLogonMsg[1];
                                             }
                                             else {
-                                                if (((CipherLogonMsg.Length > 3) 
+                                                if (((CipherLogonMsg.Length > 4) 
                                                             && ((CipherLogonMsg[0] == "3") 
                                                             && (CipherLogonMsg[4] == "3")))) {
                                                     this.strCipherOtpMsg = CipherLogonMsg[3];
@@ -997,7 +1001,10 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                     objGenericResponse = objUserNotice.GetAccepetdNoticeStatus(-1);
                     if (objGenericResponse.ResponseStatus) {
                         System.Data.DataTable dtUserNotice = objGenericResponse.ResponseDataset.Tables[0];
-                        System.Data.DataRow UserNotice = dtUserNotice.Rows[0];
+                        System.Data.DataRow UserNotice = null;
+                        if ((dtUserNotice.Rows.Count > 0)) {
+                            UserNotice = dtUserNotice.Rows[0];
+                        }
                         string noticeRedirectUrl = string.Empty;
                         if (((dtUserNotice.Rows.Count > 0) 
                                     && ((UserNotice["Notice List"].ToString() != "") 
@@ -1097,6 +1104,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                                     if ((strCipherLockMsgResponse.Contains("%%TIME%%") == true)) {
                                         strCipherLockMsgResponse = strCipherLockMsgResponse.Replace("%%TIME%%", strFormattedTime);
                                     }
+                                    this.lblAuth.Text = strCipherLockMsgResponse;
                                 }
                                 else {
                                     if ((strParams.Length == 2)) {

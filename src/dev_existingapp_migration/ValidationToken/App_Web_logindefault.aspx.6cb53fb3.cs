@@ -246,7 +246,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         this.divDisclaimer.Style.Add("display", "block");
                     }
                     if ((FT.SessionManager.GetLoggedinUser.CipherLoginMessage != "")) {
-                        string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split(System.Convert.ToChar("|"));
+                        string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split('|');
                         if (((CipherLogonMsg.Length > 5) 
                                     && ((CipherLogonMsg[0] == "0") 
                                     && (CipherLogonMsg[5] == "3")))) {
@@ -284,15 +284,15 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         this.strSelectedCulture = this.Session["CULTURE"].ToString();
                     }
                     else {
-                        this.strSelectedCulture = langCookie.Value.ToString();
+                        this.strSelectedCulture = langCookie.Value;
                     }
                 }
                 else {
-                    this.strSelectedCulture = this.ddlLanguage.SelectedValue.ToString();
+                    this.strSelectedCulture = this.ddlLanguage.SelectedValue;
                 }
                 this.SetApplicationMode(FT.GenericBL.ConfigManager.APPLICATION_MODE);
                 if ((this.Request.QueryString["type"] != null)) {
-                    if ((this.Request.QueryString["type"].ToString().Trim() == "S")) {
+                    if ((this.Request.QueryString["type"].Trim() == "S")) {
                         this.SetApplicationMode(1);
                     }
                     else {
@@ -301,12 +301,12 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 }
                 this.ForgotPassword.NavigateUrl = ("~/" + this.strForgotPwdUrl);
                 if ((this.IsMobileRequest == true)) {
-                    this.ChangePassword.NavigateUrl = ("~/" + ("/ChangePasswordM.aspx?Message=".ToString()));
+                    this.ChangePassword.NavigateUrl = ("~/" + "/ChangePasswordM.aspx?Message=");
                     this.LoadJavaScript();
                 }
                 else {
                     if ((this.IsTabletRequest == true)) {
-                        this.ChangePassword.NavigateUrl = ("~/" + ("Tablet/ChangePasswordTablet.aspx?Message=".ToString()));
+                        this.ChangePassword.NavigateUrl = ("~/" + "Tablet/ChangePasswordTablet.aspx?Message=");
                     }
                     else {
                         this.ChangePassword.NavigateUrl = ("~/" + this.strChangePwdUrl);
@@ -332,7 +332,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 this.LoadCustomizableDivs();
             }
             if (!string.IsNullOrEmpty(this.Request.QueryString["Message"])) {
-                this.lblLogonMsgText = FT.GenericBL.MsgManager.GetMsgCodeValue(this.Request.QueryString["Message"].ToString());
+                this.lblLogonMsgText = FT.GenericBL.MsgManager.GetMsgCodeValue(this.Request.QueryString["Message"]);
                 if ((this.IsMobileRequest == true)) {
                     this.lblLogonMsg.CssClass = "tcB txtbd";
                 }
@@ -343,10 +343,10 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
             else {
                 this.lblLogonMsgText = "";
             }
-            if ((FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_CHECK.ToString() == "ON")) {
+            if ((FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_CHECK == "ON")) {
                 this.bCheckStatus = true;
                 divTnC.Attributes.Add("style", "display:block");
-                this.FTWebLabelTnC.Text = FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_TEXT.ToString();
+                this.FTWebLabelTnC.Text = FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_TEXT;
                 if ((this.IsMobileRequest == true)) {
                     this.btnLogon.Enabled = false;
                 }
@@ -354,8 +354,8 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
             if (((this.Page.IsPostBack != true) 
                         && ((string.IsNullOrEmpty(this.Request.QueryString["uId"]) != true) 
                         && (string.IsNullOrEmpty(this.Request.QueryString["tkn"]) != true)))) {
-                this.txtClientID.Value = FT.TradingBL.CommonMethods.DecodeToBase64(System.Convert.ToString(this.Request.QueryString["uId"]));
-                this.LoginUserByToken(this.txtClientID.Value, FT.TradingBL.CommonMethods.DecodeToBase64(System.Convert.ToString(this.Request.QueryString["tkn"])));
+                this.txtClientID.Value = FT.TradingBL.CommonMethods.DecodeToBase64(this.Request.QueryString["uId"]);
+                this.LoginUserByToken(this.txtClientID.Value, FT.TradingBL.CommonMethods.DecodeToBase64(this.Request.QueryString["tkn"]));
             }
         }
         catch (System.Exception ex) {
@@ -535,8 +535,8 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                     strClientIpAddress = (strClientIpAddress + ("," + this.hidMACAdress.Value));
                 }
                 bool LoginSuccess = this.AuthenticateUser(ref logonCode, ref logonMsg, ref strUserId, ref strGroupId, ref bLoginThroughOdin, bForceLogin, bLoginUserBySSOToken, strSSOToken);
-                if ((logonCode != 10000.ToString())) {
-                    if ((logonCode != 10008.ToString())) {
+                if ((logonCode != "10000")) {
+                    if ((logonCode != "10008")) {
                         this.hidEncryptPwd.Value = "";
                     }
                 }
@@ -577,7 +577,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                                         this.divDisclaimer.Style.Add("display", "block");
                                     }
                                     if ((FT.SessionManager.GetLoggedinUser.CipherLoginMessage != "")) {
-                                        string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split(System.Convert.ToChar("|"));
+                                        string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split('|');
                                         if (((CipherLogonMsg.Length > 5) 
                                                     && ((CipherLogonMsg[0] == "0") 
                                                     && (CipherLogonMsg[5] == "3")))) {
@@ -648,15 +648,15 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                                                     && (FT.SessionManager.GetLoggedinUser.CipherValidity != 1))) {
                                             this.divGenPTN.Style.Add("display", "block");
                                             string strCoolingPeriod = FT.Utility.GetCipherCoolingPeriod();
-                                            string[] CoolingPeriod = strCoolingPeriod.Split(System.Convert.ToChar("|"));
-                                            this.hidCoolingPeriod.Value = (CoolingPeriod[1].ToString() 
-                                                        + (System.Convert.ToChar("|") + CoolingPeriod[2].ToString()));
+                                            string[] CoolingPeriod = strCoolingPeriod.Split('|');
+                                            this.hidCoolingPeriod.Value = (CoolingPeriod[1] 
+                                                        + ('|' + CoolingPeriod[2]));
                                         }
                                         if ((FT.GenericBL.AdminConfigManager.ECIPHER_TNC_FLAG == "ON")) {
                                             this.divDisclaimer.Style.Add("display", "block");
                                         }
                                         if ((FT.SessionManager.GetLoggedinUser.CipherLoginMessage != "")) {
-                                            string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split(System.Convert.ToChar("|"));
+                                            string[] CipherLogonMsg = FT.SessionManager.GetLoggedinUser.CipherLoginMessage.Split('|');
                                             if (((CipherLogonMsg.Length > 5) 
                                                         && ((CipherLogonMsg[0] == "0") 
                                                         && (CipherLogonMsg[5] == "3")))) {
@@ -696,19 +696,19 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                     }
                 }
                 else {
-                    if ((logonCode.Equals(10007.ToString()) == true)) {
+                    if ((logonCode.Equals("10007") == true)) {
                         if (FT.SessionManager.GetLoggedinUser.SSOEnabled) {
                             FT.SessionManager.AddSession("ChangePwdMsg", logonMsg);
                         }
                         else {
-                            FT.SessionManager.AddSession("ChangePwdMsg", FT.GenericBL.MsgManager.GetMsgCodeValue(10007.ToString()));
+                            FT.SessionManager.AddSession("ChangePwdMsg", FT.GenericBL.MsgManager.GetMsgCodeValue("10007"));
                         }
                         if ((this.IsMobileRequest == true)) {
                             if (FT.SessionManager.GetLoggedinUser.SSOEnabled) {
                                 this.lblLogonMsgText = logonMsg;
                             }
                             else {
-                                this.lblLogonMsgText = FT.GenericBL.MsgManager.GetMsgCodeValue(15000.ToString());
+                                this.lblLogonMsgText = FT.GenericBL.MsgManager.GetMsgCodeValue("15000");
                             }
                             if ((this.IsMobileRequest == true)) {
                                 this.Response.Redirect("~/LBS/PasswordPolicyM.aspx", true);
@@ -722,7 +722,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         else {
                             if ((this.IsTabletRequest == true)) {
                                 System.Collections.Specialized.NameValueCollection objNameValue = new System.Collections.Specialized.NameValueCollection();
-                                objNameValue.Add("Message", 10007.ToString());
+                                objNameValue.Add("Message", "10007");
                                 objNameValue.Add("ForceChange", "1");
                                 objNameValue.Add("UserId", strUserId);
                                 objNameValue.Add("GroupId", strGroupId);
@@ -733,7 +733,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                             }
                             else {
                                 System.Collections.Specialized.NameValueCollection objNameValue = new System.Collections.Specialized.NameValueCollection();
-                                objNameValue.Add("Message", 10007.ToString());
+                                objNameValue.Add("Message", "10007");
                                 objNameValue.Add("ForceChange", "1");
                                 objNameValue.Add("UserId", strUserId);
                                 objNameValue.Add("GroupId", strGroupId);
@@ -745,8 +745,8 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         }
                     }
                     else {
-                        if (((logonCode == 10008.ToString()) 
-                                    || (logonCode == 10021.ToString()))) {
+                        if (((logonCode == "10008") 
+                                    || (logonCode == "10021"))) {
                             this.divForceLoginButton.Style.Add("display", "");
                             if ((FT.GenericBL.ConfigManager.CONST_FORCE_LOGOUT == "ON")) {
                                 if (bLoginUserBySSOToken) {
@@ -783,7 +783,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                                         this.lblLogonMsgText = FT.GenericBL.MsgManager.GetMsgCodeValue("10005A");
                                         this.lblLogonMsgText = this.lblLogonMsgText.Replace("%%seconds%%", FT.GenericBL.ConfigManager.FORGOTPWD_AUTOREDIRECT_TIMEOUT);
                                         this.Response.AppendHeader("Refresh", ((FT.GenericBL.ConfigManager.FORGOTPWD_AUTOREDIRECT_TIMEOUT + ";URL=../") 
-                                                        + FT.GenericBL.ConfigManager.LBS_FORGOT_PWD_URL.ToString()));
+                                                        + FT.GenericBL.ConfigManager.LBS_FORGOT_PWD_URL));
                                     }
                                     else {
                                         this.lblLogonMsgText = FT.GenericBL.MsgManager.GetMsgCodeValue("10005A");
@@ -833,7 +833,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
     
     private void Redirect() {
         try {
-            this.Response.Redirect(("~/" + FT.GenericBL.ConfigManager.LBS_FORGOT_PWD_URL.ToString()), true);
+            this.Response.Redirect(("~/" + FT.GenericBL.ConfigManager.LBS_FORGOT_PWD_URL), true);
         }
         catch (System.Exception ex) {
             FT.GenericBL.ErrorLog.WriteLog("LoginDefault.aspx", "AutoRedirect", FT.GenericBL.GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
@@ -993,7 +993,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
             if (bLoginThroughOdin 
                         && FT.GenericBL.GenericConfigManager.TRADING_ACTIVE_STATUS) {
                 if (((FT.GenericBL.ConfigManager.ADDENDUM_NOTICE_DISPLAY_FLAG == "ON") 
-                            && (System.Convert.ToString(System.Configuration.ConfigurationManager.AppSettings["ADDENDUM_NOTICE_POPDISPLAY_FLAG"]) == "ON"))) {
+                            && (System.Configuration.ConfigurationManager.AppSettings["ADDENDUM_NOTICE_POPDISPLAY_FLAG"] == "ON"))) {
                     FT.GenericBL.GenericResponse objGenericResponse = new FT.GenericBL.GenericResponse();
                     FT.TradingBL.AddedumNotice objUserNotice = new FT.TradingBL.AddedumNotice();
                     objUserNotice.GroupID = strGroupId.Trim();
@@ -1058,7 +1058,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((this.hidAction.Value == "0")) {
                     strResponse = FT.Utility.Authenticate(thisUser.UserId, thisUser.GroupId, strPwd1, true, thisUser.SSOEnabled, thisUser.SSOAPPId, thisUser.SSOInstanceId);
                     if ((strResponse.Length > 0)) {
-                        string[] strParams = strResponse.Split(System.Convert.ToChar("|"));
+                        string[] strParams = strResponse.Split('|');
                         if ((strParams[0] == "0")) {
                             if ((this.hidLoginBySSOToken.Value == "1")) {
                                 this.Logon(false, true, thisUser.SSOTokenId);
@@ -1081,7 +1081,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                             if (((strParams[0] == "4") 
                                         && ((thisUser.VendorId == "4") 
                                         && (strParams.Length != 5)))) {
-                                string strCipherLockMsgResponse = FT.GenericBL.MsgManager.GetMsgCodeValue("A15".ToString());
+                                string strCipherLockMsgResponse = FT.GenericBL.MsgManager.GetMsgCodeValue("A15");
                                 string strFormattedDate = FT.Utility.ConvertToNormalDate(strParams[1]);
                                 string strFormattedTime = strParams[2];
                                 if ((strCipherLockMsgResponse.Contains("%%DATE%%") == true)) {
@@ -1095,7 +1095,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                             else {
                                 if (((strParams[0] == "4") 
                                             && (thisUser.VendorId == "4"))) {
-                                    string strCipherLockMsgResponse = FT.GenericBL.MsgManager.GetMsgCodeValue("A15".ToString());
+                                    string strCipherLockMsgResponse = FT.GenericBL.MsgManager.GetMsgCodeValue("A15");
                                     string strFormattedDate = FT.Utility.ConvertToNormalDate(strParams[1]);
                                     string strFormattedTime = strParams[2];
                                     if ((strCipherLockMsgResponse.Contains("%%DATE%%") == true)) {
@@ -1138,7 +1138,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         strPwd2 = this.txtOtp2.Value;
                         strResponse = FT.Utility.Synchronize(thisUser.UserId, thisUser.GroupId, strPwd1, strPwd2);
                         if ((strResponse.Length > 0)) {
-                            string[] strParams = strResponse.Split(System.Convert.ToChar("|"));
+                            string[] strParams = strResponse.Split('|');
                             this.lblAuth.Text = strParams[1];
                         }
                     }
@@ -1443,11 +1443,11 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         iAppMode = 3;
                     }
                 }
-                if ((FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_CHECK.ToString() == "ON")) {
+                if ((FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_CHECK == "ON")) {
                     bSPWD = true;
                 }
                 else {
-                    if ((FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_CHECK.ToString() == "OFF")) {
+                    if ((FT.GenericBL.ConfigManager.TERMS_AND_CONDITION_CHECK == "OFF")) {
                         bSPWD = false;
                     }
                 }
@@ -1507,9 +1507,9 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                     }
                 }
                 else {
-                    if (((TUser.AuthCode == 10008.ToString()) 
-                                || ((TUser.AuthCode == 10021.ToString()) 
-                                || TUser.AuthCode == 10007.ToString()))) {
+                    if (((TUser.AuthCode == "10008") 
+                                || ((TUser.AuthCode == "10021") 
+                                || TUser.AuthCode == "10007"))) {
                         FT.SessionManager.AddSession("NetNetUser", TUser);
                     }
                     else if ((((logonCode == "3") 
@@ -1625,14 +1625,14 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
     protected void ddlLanguage_SelectedIndexChanged(object sender, System.EventArgs e) {
         try {
             this.bPopUp = true;
-            FT.HttpRequestManager.setCookie("Language", this.ddlLanguage.SelectedValue.ToString(), 15);
+            FT.HttpRequestManager.setCookie("Language", this.ddlLanguage.SelectedValue, 15);
             System.Web.UI.HtmlControls.HtmlGenericControl CustArea = null;
             if ((this.IsMobileRequest != true)) {
                 if ((base.FindControl("CustArea1") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea1");
                     string customizableHTMLDiv = string.Empty;
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea1")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         customizableHTMLDiv = this.LoadLoginDivs("../Files/ca1.htm", "CustArea1");
                     }
                     else {
@@ -1644,7 +1644,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea2") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea2");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea2")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca2.htm", "CustArea2");
                     }
                     else {
@@ -1654,7 +1654,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea2a") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea2a");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea2a")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca2a.htm", "CustArea2a");
                     }
                     else {
@@ -1664,7 +1664,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea2b") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea2b");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea2b")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca2b.htm", "CustArea2b");
                     }
                     else {
@@ -1675,7 +1675,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                     HttpContext.Current.Cache.Remove("CustArea3");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea3")));
                     if ((FT.GenericBL.ConfigManager.APPLICATION_MODE == 1)) {
-                        if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                        if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                             CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca3.htm", "CustArea3");
                         }
                         else {
@@ -1689,7 +1689,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea4") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea4");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea4")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca4.htm", "CustArea4");
                     }
                     else {
@@ -1699,7 +1699,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea5") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea5");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea5")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca5.htm", "CustArea5");
                     }
                     else {
@@ -1709,7 +1709,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea6") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea6");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea6")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/LoginHeader.htm", "CustArea6");
                     }
                     else {
@@ -1722,7 +1722,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if ((base.FindControl("CustArea5M") != null)) {
                     HttpContext.Current.Cache.Remove("CustArea5M");
                     CustArea = ((System.Web.UI.HtmlControls.HtmlGenericControl)(base.FindControl("CustArea5M")));
-                    if ((this.ddlLanguage.SelectedValue.ToString() == "en-GB")) {
+                    if ((this.ddlLanguage.SelectedValue == "en-GB")) {
                         CustArea.InnerHtml = this.LoadLoginDivs("../Files/ca5M.htm", "CustArea5M");
                     }
                     else {
@@ -1757,11 +1757,11 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
         {
             this.hidCPFlag.Value = "false";
             FT.TradingBL.User objUser = FT.SessionManager.GetLoggedinUser;
-            string result = FT.Utility.ReGenerateCipherCode(objUser.UserId, objUser.GroupId, 1.ToString());
-            string[] ReGenresponse = result.Split(System.Convert.ToChar("|"));
+            string result = FT.Utility.ReGenerateCipherCode(objUser.UserId, objUser.GroupId, "1");
+            string[] ReGenresponse = result.Split('|');
             if ((ReGenresponse[0] == "0") && ReGenresponse[1] != "" && ReGenresponse[2] != "" && ReGenresponse.Length != 5)
             {
-                string strCipherMsgTemplate = FT.GenericBL.MsgManager.GetMsgCodeValue("A15".ToString());
+                string strCipherMsgTemplate = FT.GenericBL.MsgManager.GetMsgCodeValue("A15");
                 string strSentDate = System.Convert.ToDateTime(ReGenresponse[1]).ToString("dd-MMM-yyyy");
                 string strSentTime = ReGenresponse[2];
                 this.strCipherOtpMsg = "Enter 2FA Password sent on ";
@@ -1781,7 +1781,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
             if (this.IsMobileRequest == true)
             {
                 string strCoolingPeriod = FT.Utility.GetCipherCoolingPeriod();
-                string[] CoolingPeriod = strCoolingPeriod.Split(System.Convert.ToChar("|"));
+                string[] CoolingPeriod = strCoolingPeriod.Split('|');
                 int waitingSeconds = Convert.ToInt32(CoolingPeriod[1]);
                 if (CoolingPeriod[0] == "1" && waitingSeconds > 0)
                 {
@@ -1854,7 +1854,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
         try
         {
             if (this.IsMobileRequest == true)
-                this.Response.Redirect("~/" + FT.GenericBL.ConfigManager.LBS_FORGOT_PWD_URL.ToString(), true);
+                this.Response.Redirect("~/" + FT.GenericBL.ConfigManager.LBS_FORGOT_PWD_URL, true);
             else
                 this.Response.Redirect("~/" + this.strForgotPwdUrl, true);      
         }

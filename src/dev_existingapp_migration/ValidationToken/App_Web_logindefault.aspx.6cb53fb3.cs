@@ -981,7 +981,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 objNameValue.Add("ActiveX", "false");
             }
             string strProxyParams = FT.TradingBL.CryptoQueryStringHandler.EncryptQueryStrings(objNameValue, "QUERYSTRING_KEY_PLACEHOLDER");
-            string str = string.Concat("?", strProxyParams);
+            string strProxyQueryString = string.Concat("?", strProxyParams);
             FT.TradingBL.User TUser = FT.SessionManager.GetLoggedinUser;
             if (((FT.GenericBL.ConfigManager.PASSWORD_SETTINGS_STATUS == "ON") 
                         && (TUser.CheckPasswordSettings(strUserId, strGroupId) == false))) {
@@ -1020,14 +1020,14 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         }
                         else {
                             this.Response.Write((("<script>window.parent.location.replace(\'../Message.aspx\');OpenWindow(\'../Trading/NetNet.aspx" 
-                                        + (str + "\',\'hMain")) 
+                                        + (strProxyQueryString + "\',\'hMain")) 
                                         + (FT.SessionManager.GetLoggedinUser.UserCode + "\');</script>")));
                         }
                     }
                 }
                 else {
                     this.Response.Write((("<script>window.parent.location.replace(\'../Message.aspx\');OpenWindow(\'../Trading/NetNet.aspx" 
-                                + (str + "\',\'hMain")) 
+                                + (strProxyQueryString + "\',\'hMain")) 
                                 + (FT.SessionManager.GetLoggedinUser.UserCode + "\');</script>")));
                 }
             }
@@ -1384,17 +1384,17 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
         }
     }
     
-    private bool IsValidMACAddress(string strOrMACAdress) {
-        bool blnMACAdress = false;
-        string strValidMACRegex = strOrMACAdress.Trim();
-        if (((strValidMACRegex.StartsWith("SocketException") != true) 
-                    && ((strValidMACRegex.StartsWith("Exception") != true) 
-                    && ((strValidMACRegex != "not found") 
-                    && ((strValidMACRegex != "undefined") 
-                    && (string.IsNullOrEmpty(strValidMACRegex) != true)))))) {
-            blnMACAdress = true;
+    private bool IsValidMACAddress(string strPostedMACAddress) {
+        bool blnValidMACAddress = false;
+        string strMACAddress = strPostedMACAddress.Trim();
+        if (((strMACAddress.StartsWith("SocketException") != true) 
+                    && ((strMACAddress.StartsWith("Exception") != true) 
+                    && ((strMACAddress != "not found") 
+                    && ((strMACAddress != "undefined") 
+                    && (string.IsNullOrEmpty(strMACAddress) != true)))))) {
+            blnValidMACAddress = true;
         }
-        return blnMACAdress;
+        return blnValidMACAddress;
     }
     
     public bool AuthenticateUser(ref string logonCode, ref string logonMsg, ref string strUserId, ref string strGroupId, ref bool bLoginThroughOdin, bool bForceLogin, bool bLoginUserBySSOToken, string strSSOToken) {
@@ -1596,22 +1596,22 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
     public void FillLanguageDDL() {
         try {
             string[] languages = FT.GenericBL.ConfigManager.NETNET_ALLOWED_MULTILINGUAL.Split(",".ToCharArray());
-            bool disabeldLanguage = false;
+            bool bHindiAllowed = false;
             foreach (string language in languages)
             {
                 if (language == "2")
                 {
-                    disabeldLanguage = true;
+                    bHindiAllowed = true;
                     continue;
                 }
             }
-            System.Collections.Generic.Dictionary<string, string> dll = new System.Collections.Generic.Dictionary<string, string>();
-            dll.Add("English", "en-GB");
-            if (disabeldLanguage)
+            System.Collections.Generic.Dictionary<string, string> dictLanguages = new System.Collections.Generic.Dictionary<string, string>();
+            dictLanguages.Add("English", "en-GB");
+            if (bHindiAllowed)
             {
-                dll.Add("Hindi", "hi-IN");
+                dictLanguages.Add("Hindi", "hi-IN");
             }
-            this.ddlLanguage.DataSource = dll;
+            this.ddlLanguage.DataSource = dictLanguages;
             this.ddlLanguage.DataTextField = "Key";
             this.ddlLanguage.DataValueField = "Value";
             this.ddlLanguage.DataBind();

@@ -229,7 +229,6 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 if (((this.Request.QueryString["2FA"] != null) 
                             && (this.Request.QueryString["2FA"] == "1"))) {
                     this.RegeneratePeriod.Attributes.Add("content", "url");
-                    FT.TradingBL.User objUser = FT.SessionManager.GetLoggedinUser;
                     this.txtOtp1.Attributes.Add("type", "password");
                     this.txtOtp2.Attributes.Add("type", "password");
                     this.hidAction.Value = "0";
@@ -528,8 +527,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 string strUserId = string.Empty;
                 string strGroupId = string.Empty;
                 bool bLoginThroughOdin = true;
-                string strClientIpAddress = string.Empty;
-                strClientIpAddress = FT.TradingBL.CommonMethods.GetClientIpAddress(this.Page);
+                string strClientIpAddress = FT.TradingBL.CommonMethods.GetClientIpAddress(this.Page);
                 if ((FT.GenericBL.ConfigManager.MAC_CAPTURE 
                             && this.IsValidMACAddress(this.hidMACAdress.Value))) {
                     strClientIpAddress = (strClientIpAddress + ("," + this.hidMACAdress.Value));
@@ -994,11 +992,10 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                         && FT.GenericBL.GenericConfigManager.TRADING_ACTIVE_STATUS) {
                 if (((FT.GenericBL.ConfigManager.ADDENDUM_NOTICE_DISPLAY_FLAG == "ON") 
                             && (System.Configuration.ConfigurationManager.AppSettings["ADDENDUM_NOTICE_POPDISPLAY_FLAG"] == "ON"))) {
-                    FT.GenericBL.GenericResponse objGenericResponse = new FT.GenericBL.GenericResponse();
                     FT.TradingBL.AddedumNotice objUserNotice = new FT.TradingBL.AddedumNotice();
                     objUserNotice.GroupID = strGroupId.Trim();
                     objUserNotice.UserId = strUserId.Trim();
-                    objGenericResponse = objUserNotice.GetAccepetdNoticeStatus(-1);
+                    FT.GenericBL.GenericResponse objGenericResponse = objUserNotice.GetAccepetdNoticeStatus(-1);
                     if (objGenericResponse.ResponseStatus) {
                         System.Data.DataTable dtUserNotice = objGenericResponse.ResponseDataset.Tables[0];
                         System.Data.DataRow UserNotice = null;
@@ -1049,8 +1046,7 @@ public class Login_LoginDefault : FT.BasePage, IRequiresSessionState {
                 this.txtOtp1.Focus();
             }
             else {
-                FT.TradingBL.User thisUser;
-                thisUser = FT.SessionManager.GetLoggedinUser;
+                FT.TradingBL.User thisUser = FT.SessionManager.GetLoggedinUser;
                 string strPwd1 = string.Empty;
                 string strPwd2 = string.Empty;
                 string strResponse = "";
